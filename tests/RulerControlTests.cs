@@ -100,9 +100,7 @@ namespace DALRALIA.Windows.Controls.Tests
             using (Form form = new Form())
             {
                 RulerControl ruler = Place(form, new Rectangle(0, 0, 300, 40));
-                Panel panel = new Panel();
-                panel.Bounds = new Rectangle(50, 60, 200, 100);
-                form.Controls.Add(panel);
+                Panel panel = AddPanel(form, new Rectangle(50, 60, 200, 100));
 
                 ruler.RulerScaleType = unit;
                 ruler.AttachedControl = panel;
@@ -118,12 +116,7 @@ namespace DALRALIA.Windows.Controls.Tests
             using (Form form = new Form())
             {
                 RulerControl ruler = Place(form, new Rectangle(20, 0, 300, 40));
-                Panel outer = new Panel();
-                outer.Bounds = new Rectangle(50, 60, 200, 100);
-                Panel inner = new Panel();
-                inner.Bounds = new Rectangle(10, 5, 100, 20);
-                outer.Controls.Add(inner);
-                form.Controls.Add(outer);
+                Panel inner = AddPanel(AddPanel(form, new Rectangle(50, 60, 200, 100)), new Rectangle(10, 5, 100, 20));
 
                 ruler.AttachedControl = inner;
 
@@ -145,9 +138,7 @@ namespace DALRALIA.Windows.Controls.Tests
             using (Form form = new Form())
             {
                 RulerControl ruler = Place(form, new Rectangle(0, 0, 300, 40));
-                Panel panel = new Panel();
-                panel.Bounds = new Rectangle(50, 60, 200, 100);
-                form.Controls.Add(panel);
+                Panel panel = AddPanel(form, new Rectangle(50, 60, 200, 100));
                 ruler.AttachedControl = panel;
 
                 ruler.MarkColor = Color.Red;
@@ -171,6 +162,14 @@ namespace DALRALIA.Windows.Controls.Tests
             form.Controls.Add(ruler);
             ruler.Bounds = bounds;
             return ruler;
+        }
+
+        private static Panel AddPanel(Control parent, Rectangle bounds)
+        {
+            Panel panel = new Panel();
+            panel.Bounds = bounds;
+            parent.Controls.Add(panel);
+            return panel;
         }
 
         private static Bitmap Paint(Control control)
