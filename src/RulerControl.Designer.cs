@@ -16,6 +16,9 @@ namespace DALRALIA.Windows.Controls {
             if (disposing && (components != null)) {
                 components.Dispose();
             }
+            if (disposing) {
+                pen.Dispose();
+            }
             base.Dispose(disposing);
         }
 

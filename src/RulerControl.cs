@@ -141,6 +141,7 @@ namespace DALRALIA.Windows.Controls
             // Convert point from Page space to Device space.
             Point[] curves = { new Point(this.Size) };
             t.TransformPoints(CoordinateSpace.Page, CoordinateSpace.Device, curves);
+            t.Dispose();
 
             this.Size = new Size(curves[0]);
         }
@@ -228,14 +229,16 @@ namespace DALRALIA.Windows.Controls
                                 // subtracting the ruler's own location makes it relative to the
                                 // ruler.
                                 theRect = new RectangleF(this.cntPoints[0].X - points[3].X, 0, (float)Math.Ceiling ((double)this.cntPoints[1].X), total);
-                                e.Graphics.FillRectangle(new LinearGradientBrush(theRect, Color.White, this.MarkColor, 
-                                    LinearGradientMode.Vertical), theRect);
+                                using (LinearGradientBrush brush = new LinearGradientBrush(theRect, Color.White, this.MarkColor, 
+                                    LinearGradientMode.Vertical))
+                                    e.Graphics.FillRectangle(brush, theRect);
                             }
                             else
                             {
                                 theRect = new RectangleF(0, this.cntPoints[0].Y - points[3].Y, total, (float)Math.Ceiling((double)this.cntPoints[1].Y));
-                                e.Graphics.FillRectangle(new LinearGradientBrush(theRect, Color.White, this.MarkColor,
-                                    LinearGradientMode.Horizontal), theRect);
+                                using (LinearGradientBrush brush = new LinearGradientBrush(theRect, Color.White, this.MarkColor,
+                                    LinearGradientMode.Horizontal))
+                                    e.Graphics.FillRectangle(brush, theRect);
                             }
                         }
                     }
