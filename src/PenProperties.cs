@@ -10,76 +10,76 @@ namespace DALRALIA.Windows.Controls
     /// </summary>
     internal class PenProperties
     {
-        private Pen thePan;
+        private Pen thePen;
 
         public event EventHandler PropertyChanged;
 
         public Color Color
         {
-            get { return thePan.Color; }
+            get { return thePen.Color; }
             set
             {
-                thePan.Color = value;
+                thePen.Color = value;
                 OnPropertyChanged(new EventArgs());
             }
         }
 
         public DashCap DashCap
         {
-            get { return thePan.DashCap; }
+            get { return thePen.DashCap; }
             set
             {
-                thePan.DashCap = value;
+                thePen.DashCap = value;
                 OnPropertyChanged(new EventArgs());
             }
         }
 
         public DashStyle DashStyle
         {
-            get { return thePan.DashStyle; }
+            get { return thePen.DashStyle; }
             set
             {
-                thePan.DashStyle = value;
+                thePen.DashStyle = value;
                 OnPropertyChanged(new EventArgs());
             }
         }
 
         public float Width
         {
-            get { return thePan.Width; }
+            get { return thePen.Width; }
             set
             {
-                thePan.Width = value;
+                thePen.Width = value;
                 OnPropertyChanged(new EventArgs());
             }
         }
 
         public float DashOffset
         {
-            get { return thePan.DashOffset; }
+            get { return thePen.DashOffset; }
             set
             {
-                thePan.DashOffset = value;
+                thePen.DashOffset = value;
                 OnPropertyChanged(new EventArgs());
             }
         }
 
         public LineCap StartCap
         {
-            get { return thePan.StartCap; }
+            get { return thePen.StartCap; }
             set
             {
-                thePan.StartCap = value;
+                thePen.StartCap = value;
                 OnPropertyChanged(new EventArgs());
             }
         }
 
         public LineCap EndCap
         {
-            get { return thePan.EndCap; }
+            get { return thePen.EndCap; }
             set
             {
-                thePan.EndCap = value;
+                thePen.EndCap = value;
                 OnPropertyChanged(new EventArgs());
             }
         }
@@ -90,7 +90,7 @@ namespace DALRALIA.Windows.Controls
         /// </summary>
         public PenProperties(Pen p)
         {
-            this.thePan = p;
+            this.thePen = p;
         }
 
         protected void OnPropertyChanged(EventArgs e)

@@ -133,17 +133,17 @@ namespace DALRALIA.Windows.Controls
 
             // Rescales the designer size by DpiX/96, so at 144 DPI the 278x20 default becomes
             // 417x30. This has to run after InitializeComponent to act on that size.
-            Graphics t = this.CreateGraphics();
+            Graphics g = this.CreateGraphics();
 
-            t.PageUnit = GraphicsUnit.Pixel;
-            t.PageScale = t.DpiX / 96;
+            g.PageUnit = GraphicsUnit.Pixel;
+            g.PageScale = g.DpiX / 96;
 
             // Convert point from Page space to Device space.
-            Point[] curves = { new Point(this.Size) };
-            t.TransformPoints(CoordinateSpace.Page, CoordinateSpace.Device, curves);
-            t.Dispose();
+            Point[] sizePoints = { new Point(this.Size) };
+            g.TransformPoints(CoordinateSpace.Page, CoordinateSpace.Device, sizePoints);
+            g.Dispose();
 
-            this.Size = new Size(curves[0]);
+            this.Size = new Size(sizePoints[0]);
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -274,9 +274,9 @@ namespace DALRALIA.Windows.Controls
                         // i holds whole numbers, so the float modulo stays exact. For millimetres,
                         // i=20 prints "2".
                         string l_text = (i / scale).ToString(CultureInfo.InvariantCulture);
-                        SizeF size1 = myGraphics.MeasureString(l_text, this.Font, size, this.format);
+                        SizeF textSize = myGraphics.MeasureString(l_text, this.Font, size, this.format);
                         // The label is centred on the tick and sits just above the tick's top.
-                        myGraphics.DrawString(l_text, this.Font, Brushes.Black, i - size1.Width / 2 + points[4].X, total - l_factor * factor - size1.Height, this.format);
+                        myGraphics.DrawString(l_text, this.Font, Brushes.Black, i - textSize.Width / 2 + points[4].X, total - l_factor * factor - textSize.Height, this.format);
                     }
                 }
                 else
@@ -285,11 +285,11 @@ namespace DALRALIA.Windows.Controls
                     if ((i % number) == 0)
                     {
                         string l_text = (i / scale).ToString(CultureInfo.InvariantCulture);
-                        SizeF size1 = myGraphics.MeasureString(l_text, this.Font, size, this.format);
+                        SizeF textSize = myGraphics.MeasureString(l_text, this.Font, size, this.format);
                         // On a vertical ruler the label sits left of the tick, centred on it. The
                         // offset still comes from X of the offset point, which holds the same
                         // value as Y.
-                        myGraphics.DrawString(l_text, this.Font, Brushes.Black, total - l_factor * factor - size1.Width, i - size1.Height / 2 + points[4].X, this.format);
+                        myGraphics.DrawString(l_text, this.Font, Brushes.Black, total - l_factor * factor - textSize.Width, i - textSize.Height / 2 + points[4].X, this.format);
                     }
                 }
             }
