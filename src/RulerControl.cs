@@ -127,7 +127,7 @@ namespace DALRALIA.Windows.Controls
         {
             InitializeComponent();
 
-            this.pen = new Pen(Color.Black, (float)0.01);
+            this.pen = new Pen(Color.Black, 0.01F);
             this.penProps = new PenProperties(pen);
             this.penProps.PropertyChanged += new EventHandler(penProps_PropertyChanged);
 
@@ -158,7 +158,7 @@ namespace DALRALIA.Windows.Controls
             {
                 case RulerTypes.Millimeter:
                     myGraphics.PageUnit = GraphicsUnit.Millimeter;
-                    myGraphics.PageScale = (float)1.0 * zoomFactor;
+                    myGraphics.PageScale = 1.0F * zoomFactor;
                     step = 1;
                     small = 5;
                     big = 10;
@@ -168,7 +168,7 @@ namespace DALRALIA.Windows.Controls
                     break;
                 case RulerTypes.Inch:
                     myGraphics.PageUnit = GraphicsUnit.Inch;
-                    myGraphics.PageScale = (float)1.0 / (float)12.0 * zoomFactor;
+                    myGraphics.PageScale = 1.0F / 12.0F * zoomFactor;
                     step = 1;
                     small = 2;
                     big = 6;
@@ -195,8 +195,8 @@ namespace DALRALIA.Windows.Controls
             PointF[] points ={						
 								new PointF(2.0F,2.0F), //X, Y	
 								new PointF(10.0F,10.0F),	//Width and Height
-                                (PointF)new Point(this.Size), //Width in pixels of this control
-                                (PointF)this.Location,
+                                new Point(this.Size), //Width in pixels of this control
+                                this.Location,
                                 new PointF(offset,offset)	//Offset						
 						  };
 
@@ -228,14 +228,14 @@ namespace DALRALIA.Windows.Controls
                                 // The attached position is relative to the shared parent, so
                                 // subtracting the ruler's own location makes it relative to the
                                 // ruler.
-                                theRect = new RectangleF(this.cntPoints[0].X - points[3].X, 0, (float)Math.Ceiling ((double)this.cntPoints[1].X), total);
+                                theRect = new RectangleF(this.cntPoints[0].X - points[3].X, 0, (float)Math.Ceiling(this.cntPoints[1].X), total);
                                 using (LinearGradientBrush brush = new LinearGradientBrush(theRect, Color.White, this.MarkColor, 
                                     LinearGradientMode.Vertical))
                                     e.Graphics.FillRectangle(brush, theRect);
                             }
                             else
                             {
-                                theRect = new RectangleF(0, this.cntPoints[0].Y - points[3].Y, total, (float)Math.Ceiling((double)this.cntPoints[1].Y));
+                                theRect = new RectangleF(0, this.cntPoints[0].Y - points[3].Y, total, (float)Math.Ceiling(this.cntPoints[1].Y));
                                 using (LinearGradientBrush brush = new LinearGradientBrush(theRect, Color.White, this.MarkColor,
                                     LinearGradientMode.Horizontal))
                                     e.Graphics.FillRectangle(brush, theRect);
@@ -248,7 +248,7 @@ namespace DALRALIA.Windows.Controls
             for (float i = 0; i < size; i = i + step)
             {
 
-                float l_factor = (float)0.5;
+                float l_factor = 0.5F;
 
                 // Tick length is 0.5 by default, 0.7 on multiples of small and 1.0 on multiples of
                 // big. For millimetres, i=3 gives 0.5, i=5 gives 0.7 and i=10 gives 1.0.
@@ -258,11 +258,11 @@ namespace DALRALIA.Windows.Controls
                 {
                     if ((i % big) == 0)
                     {
-                        l_factor = (float)1.0;
+                        l_factor = 1.0F;
                     }
                     else
                     {
-                        l_factor = (float)0.7;
+                        l_factor = 0.7F;
                     }
                 }
 
@@ -309,7 +309,7 @@ namespace DALRALIA.Windows.Controls
         {
             if (cnt == null || cnt.Parent == null) return new Point(0, 0);
 
-            if (this.Parent == cnt.Parent) return new Point(p.X, p.Y);
+            if (this.Parent == cnt.Parent) return p;
 
             return GetLocationOffset(new Point(p.X + cnt.Parent.Location.X, p.Y + cnt.Parent.Location.Y), cnt.Parent);
         }
@@ -327,13 +327,13 @@ namespace DALRALIA.Windows.Controls
                 {
                     case RulerTypes.Millimeter:
                         g.PageUnit = GraphicsUnit.Millimeter;
-                        g.PageScale = (float)1.0 * zoomFactor;
+                        g.PageScale = 1.0F * zoomFactor;
                         scale = 10;
                         unit = " Cm.";
                         break;
                     case RulerTypes.Inch:
                         g.PageUnit = GraphicsUnit.Inch;
-                        g.PageScale = (float)1.0 / (float)12.0 * zoomFactor;
+                        g.PageScale = 1.0F / 12.0F * zoomFactor;
                         scale = 12;
                         unit = "\"";
                         break;
@@ -348,7 +348,7 @@ namespace DALRALIA.Windows.Controls
 
                 Point p = GetLocationOffset(attachedControl.Location, attachedControl);
 
-                this.cntPoints = new PointF[2] { (PointF)new Point(p.X, p.Y), (PointF)new Point(attachedControl.Size) };
+                this.cntPoints = new PointF[2] { p, new Point(attachedControl.Size) };
                 g.TransformPoints(CoordinateSpace.Page,
                                    CoordinateSpace.Device,
                                    this.cntPoints);
@@ -356,8 +356,8 @@ namespace DALRALIA.Windows.Controls
                 // Sizes are divided by scale and rounded to one decimal. In millimetre mode a
                 // converted width of 125 gives "Width=12.5 Cm.".
                 this.Dimension = string.Format(CultureInfo.InvariantCulture, "Width={0}{2} Height={1}{2}", 
-                    Math.Round((double)((float)this.cntPoints[1].X / scale), 1), 
-                    Math.Round((double)((float)this.cntPoints[1].Y / scale), 1), 
+                    Math.Round(this.cntPoints[1].X / scale, 1), 
+                    Math.Round(this.cntPoints[1].Y / scale, 1), 
                     this.unit);
 
                 g.Dispose();
